@@ -93,6 +93,9 @@ namespace Wisdom.Core
                 buttons[button_step].transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = i.displayedText;
                 SetTextColorTo(buttons[button_step].transform.GetChild(0).GetComponent<TextMeshProUGUI>(), i.choiceColor.ToString());
                 buttons[button_step].gameObject.SetActive(true);
+                int choice_id = button_step;
+                buttons[button_step].onClick.RemoveAllListeners();
+                buttons[button_step].onClick.AddListener(() => StartCoroutine(i.pointer.Length > 0 ? choice_activated(i.pointer, choice_id) : choice_end()));
                 button_step++;
             }
             button_step = 0;

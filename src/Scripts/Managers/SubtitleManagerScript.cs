@@ -337,6 +337,7 @@ namespace Wisdom.Core
         public void EndDialogue()
         {
             dialogueStepCounter = 0;
+            texts.Clear();
 
             if (CameraManagerScript.Instance.inCutscene == true)
             {

@@ -1,0 +1,7 @@
+namespace Wisdom.Types
+{
+    public enum Emotion
+    {
+        normal
+    }
+}
