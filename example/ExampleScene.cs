@@ -78,7 +78,7 @@ namespace Wisdom.Example
                 new DialogueChoices { id = "help", callDelay = 0.5f, clickDelay = 0.2f, choices = new[]
                 {
                     new DialogueChoices.choice { displayedText = "Yes", choiceColor = ColorOption.grey, pointer = "thanks" },
-                    new DialogueChoices.choice { displayedText = "No", choiceColor = ColorOption.red, pointer = "" },
+                    new DialogueChoices.choice { displayedText = "No", choiceColor = ColorOption.magenta, pointer = "" },
                 } },
             };
             Character.responds = new[] { new Respond { id = "farewell", text = "Farewell.", delay = 2f, pointer = "", forward = ForwardType.end } };

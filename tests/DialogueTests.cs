@@ -37,7 +37,7 @@ namespace Wisdom.Tests
         {
             game.subtitle_text = "Village";
             game.Player.GetComponent<Rigidbody2D>().velocity = new Vector2(3, 1);
-            Run(Line("One"), Line("Two", ColorOption.red));
+            Run(Line("One"), Line("Two", ColorOption.magenta));
 
             ExampleScene.Run(0.5f);
             Assert.Equal(new[] { "Elder/test" }, triggered);
@@ -47,7 +47,7 @@ namespace Wisdom.Tests
             Assert.True(subtitle.TextBackground.enabled);
 
             ExampleScene.Run(2f);
-            Assert.Equal(("Two", Color.red), (scene.Subtitle.text, scene.Subtitle.color));
+            Assert.Equal(("Two", Color.magenta), (scene.Subtitle.text, scene.Subtitle.color));
 
             ExampleScene.Run(2f);
             Assert.Equal(1, ended);
@@ -112,7 +112,7 @@ namespace Wisdom.Tests
             int selected = -1;
             MenuManagerScript.Instance.OnChoiceSelect += i => selected = i;
             TextMeshProUGUI[] labels = OpenChoices();
-            Assert.Equal(new[] { ("Yes", Color.grey), ("No", Color.red) }, labels.Select(i => (i.text, i.color)));
+            Assert.Equal(new[] { ("Yes", Color.grey), ("No", Color.magenta) }, labels.Select(i => (i.text, i.color)));
             Assert.True(scene.DialogueChoice_Menu.activeSelf);
             Assert.True(MenuManagerScript.Instance.buttons[0].transform.position.x < 0);
 

@@ -153,6 +153,7 @@ namespace Wisdom.Core
                     textMesh.color = Color.black;
                     break;
 
+                case "magenta":
                 case "purple":
                     textMesh.color = Color.magenta;
                     break;

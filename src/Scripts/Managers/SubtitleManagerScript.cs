@@ -372,6 +372,7 @@ namespace Wisdom.Core
         {
             switch (color.ToLowerInvariant())
             {
+                case "magenta":
                 case "purple":
                     textMesh.color = Color.magenta;
                     break;
