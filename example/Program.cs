@@ -8,7 +8,7 @@ using Wisdom.Example;
 // Starts the example scene and the Elder's first dialogue; each typed line is the player's input, then a second passes.
 ExampleScene scene = new ExampleScene();
 ExampleScene.Run(ExampleScene.FrameLength);
-GameObject.Find("Subtitle").GetComponent<SubtitleManagerScript>().RunDialogue(scene.Character.dialogues[0], scene.Character);
+GameManagerScript.Instance._subtitle.RunDialogue(scene.Character.dialogues[0], scene.Character);
 Console.WriteLine("Type escape to pause or resume, a number to click that choice; each line lasts a second.");
 
 string input;
