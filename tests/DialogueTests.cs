@@ -63,15 +63,18 @@ namespace Wisdom.Tests
             Assert.Equal(1, ended);
             Assert.Equal("", scene.Subtitle.text);
 
-            Run(Line("Second."));
+            subtitle.RunDialogue(new Dialogue { id = "second", dialogues = new[] { Line("Second.") } });
             ExampleScene.Run(0.5f);
             Assert.Equal("Second.", scene.Subtitle.text);
+            Assert.Equal(new[] { "Elder/test", "Elder/second" }, triggered);
         }
 
         [Fact]
         public void AJumpClearsTheTextThenGoesOnWithItsPointerAfterItsDelay()
         {
-            Run(Line("Wait."), Line("...", forward: ForwardType.jump, pointer: "thanks"));
+            GameObject speaker = null;
+            subtitle.OnFindSpeaker += i => speaker = i;
+            Run(ExampleScene.Line("Wait.", game.Player), Line("...", forward: ForwardType.jump, pointer: "thanks"));
             ExampleScene.Run(2.5f);
             Assert.Equal("", scene.Subtitle.text);
             Assert.Equal(new[] { "Elder/test" }, triggered);
@@ -79,6 +82,7 @@ namespace Wisdom.Tests
             ExampleScene.Run(2f);
             Assert.Equal(new[] { "Elder/test", "Elder/thanks" }, triggered);
             Assert.Equal("Thank you!", scene.Subtitle.text);
+            Assert.Same(elder, speaker);
         }
 
         [Fact]
@@ -91,7 +95,7 @@ namespace Wisdom.Tests
             Assert.True(ended > 0);
             Assert.Equal("", scene.Subtitle.text);
 
-            subtitle.RunDialogue(new Respond { id = "well", text = "Well.", delay = 1f, pointer = "thanks", forward = ForwardType.normal }, scene.Character);
+            subtitle.RunDialogue(new Respond { id = "well", text = "Well.", delay = 1f, pointer = "thanks", forward = ForwardType.normal });
             ExampleScene.Run(0.5f);
             Assert.Equal("Well.", scene.Subtitle.text);
             ExampleScene.Run(1f);
@@ -134,6 +138,7 @@ namespace Wisdom.Tests
             Assert.False(scene.DialogueChoice_Menu.activeSelf);
             Assert.Equal(1, ended);
             Assert.False(game.freezePlayerMovement);
+            Assert.DoesNotContain(MenuManagerScript.Instance.buttons, i => i.gameObject.activeSelf);
         }
 
         [Fact]

@@ -135,6 +135,10 @@ namespace Wisdom.Core
         public IEnumerator choice_end()
         {
             yield return new WaitForSeconds(dialogueChoices.clickDelay);
+            foreach (Button i in buttons)
+            {
+                i.gameObject.SetActive(false);
+            }
             CameraManagerScript.Instance.camera_animator.SetBool("inChoice", false);
             DialogueChoice_Menu.SetActive(false);
             _subtitle.EndDialogue();

@@ -163,8 +163,8 @@ namespace Wisdom.Core
                 } 
 
                 Dialogue forwarded_dialogue = (Dialogue)(object)unknown_dialogue;
-                print("DialogueEventTrigger : " + dialogueHolder.transform.parent.name + " / " + forwarded_dialogue.id);
-                OnDialogueTrigger?.Invoke(dialogueHolder.transform.parent.gameObject, forwarded_dialogue.id);
+                print("DialogueEventTrigger : " + this.dialogueHolder.transform.parent.name + " / " + forwarded_dialogue.id);
+                OnDialogueTrigger?.Invoke(this.dialogueHolder.transform.parent.gameObject, forwarded_dialogue.id);
                 
                 print(forwarded_dialogue.dialogues[0].text);
 
@@ -187,6 +187,7 @@ namespace Wisdom.Core
                 }
 
                 // Save the speakers on a list
+                Speakers.Clear();
                 foreach (Dialogue.sentence i in forwarded_dialogue.dialogues)
                 {
                     Speakers.Add(i.Speaker);
@@ -217,8 +218,8 @@ namespace Wisdom.Core
                 
 
                 Respond forwarded_respond = (Respond)(object)unknown_dialogue;
-                print("DialogueEventTrigger : " + dialogueHolder.transform.parent.name + " / " + forwarded_respond.id);
-                OnDialogueTrigger?.Invoke(dialogueHolder.transform.parent.gameObject, forwarded_respond.id);
+                print("DialogueEventTrigger : " + this.dialogueHolder.transform.parent.name + " / " + forwarded_respond.id);
+                OnDialogueTrigger?.Invoke(this.dialogueHolder.transform.parent.gameObject, forwarded_respond.id);
 
                 StartCoroutine(runRespond(forwarded_respond));
                
