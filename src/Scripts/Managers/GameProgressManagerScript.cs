@@ -117,9 +117,9 @@ namespace Wisdom.Core
             string path = Application.persistentDataPath + "/GameData.ws";
             if (File.Exists(path))
             {
-                GameSave gameData1 = JsonUtility.FromJson<GameSave>(File.ReadAllText(path));
-                Instance.OnGameLoad?.Invoke(gameData1);
-                Instance.gameSave = gameData1;
+                GameSave loadedSave = JsonUtility.FromJson<GameSave>(File.ReadAllText(path));
+                Instance.OnGameLoad?.Invoke(loadedSave);
+                Instance.gameSave = loadedSave;
             }
             else
             {
