@@ -145,9 +145,9 @@ namespace Wisdom.Core
             
         }
 
-        private void SetTextColorTo(TextMeshProUGUI textMesh, string letter = "")
+        private void SetTextColorTo(TextMeshProUGUI textMesh, string color = "")
         {
-            switch (letter.ToLower())
+            switch (color.ToLower())
             {
                 case "grey":
                     textMesh.color = Color.grey;
