@@ -51,7 +51,7 @@ namespace Wisdom.Core
             base.Start();
             
             DialogueChoice_Menu.SetActive(true);
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < buttons.Length; i++)
             {
                 buttons[i] = DialogueChoice_Menu.transform.GetChild(i).gameObject.GetComponent<Button>();
                 buttons[i].gameObject.SetActive(false);
